@@ -134,7 +134,9 @@ public class CranController : MonoBehaviour
         if (moveUp)
         {
             // Raising stops once the scale reaches 2.15, which is 115 steps up from 1.
-            if (scaleZM < 2.15f)
+            // Float steps of 0.01 leave the scale just under 2.15 after 115 steps, so the check
+            // asks whether one more step stays within 2.15.
+            if (scaleZM + 0.01f <= 2.15f)
             {
                 yAxis += 0.01f;
 

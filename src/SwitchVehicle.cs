@@ -20,7 +20,7 @@ public class SwitchVehicle : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-
+        StartCoroutine(lateStart());
     }
 
     IEnumerator lateStart()

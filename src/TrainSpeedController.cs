@@ -113,7 +113,10 @@ public class TrainSpeedController : MonoBehaviour
             sp[i].Speed = currentValue;
         }
         // At 5 of a maximum of 10, volume is 0.5 and pitch is 1.0. Pitch ranges from 0.5 to 1.5.
-        audiosrc.volume = currentValue / trainSpeed.maxValue;
+        if (!muted)
+        {
+            audiosrc.volume = currentValue / trainSpeed.maxValue;
+        }
         audiosrc.DOPitch(currentValue / trainSpeed.maxValue + 0.5f, 0.5f);
     }
 

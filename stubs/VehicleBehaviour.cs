@@ -1,0 +1,4 @@
+// Stands in for the vehicle asset's namespace, which CranController names and uses nothing of.
+namespace VehicleBehaviour
+{
+}
