@@ -82,8 +82,9 @@ namespace UnityEngine
         /// <summary>The distance along the ray to where it enters the box, or null.</summary>
         internal float? Hit(Ray ray)
         {
+            Vector3 low = Middle - Half, high = Middle + Half;
             float[] o = { ray.origin.x, ray.origin.y, ray.origin.z }, d = { ray.direction.x, ray.direction.y, ray.direction.z };
-            float[] lo = { Middle.x - Half.x, Middle.y - Half.y, Middle.z - Half.z }, hi = { Middle.x + Half.x, Middle.y + Half.y, Middle.z + Half.z };
+            float[] lo = { low.x, low.y, low.z }, hi = { high.x, high.y, high.z };
             float near = 0, far = float.MaxValue;
             for (int i = 0; i < 3; i++)
             {
@@ -150,7 +151,8 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
         {
             Ray ray = new Ray(origin, direction);
-            BoxCollider nearest = Player.Live<BoxCollider>().Where(b => b.enabled && b.Hit(ray) != null).OrderBy(b => b.Hit(ray)).FirstOrDefault();
+            BoxCollider nearest = Player.Live<BoxCollider>().Where(b => b.enabled).Select(b => (box: b, distance: b.Hit(ray)))
+                .Where(h => h.distance != null).OrderBy(h => h.distance).FirstOrDefault().box;
             hitInfo = new RaycastHit { transform = nearest?.transform };
             return nearest != null;
         }
