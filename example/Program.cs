@@ -89,7 +89,7 @@ static class Program
         Application.LoadLevel("LoadingScene");
         float playing = 0;
         string scene = null, said = "";
-        bool pushed = false;
+        bool pushed = false, stopped = false;
         float topSpeed = 0;
         for (float time = 0; time < 120 && !(gm && gm.pnLevelComplete.activeSelf); time += Player.FrameTime)
         {
@@ -111,12 +111,12 @@ static class Program
                 slider.value = slider.maxValue;
                 Debug.Log(at + "speed slider pushed to " + slider.value);
             }
-            if (topSpeed > 0 && train.Speed == 0)
+            topSpeed = System.Math.Max(topSpeed, train.Speed);
+            if (topSpeed > 0 && train.Speed == 0 && !stopped)
             {
+                stopped = true;
                 Debug.Log(at + "the train stopped at z " + train.transform.position.z.ToString("F1") + " from a top speed of " + topSpeed.ToString("F1") + ", slider maximum " + slider.maxValue);
-                topSpeed = -1;
             }
-            topSpeed = topSpeed < 0 ? topSpeed : System.Math.Max(topSpeed, train.Speed);
             if (dialog.text != said && System.Array.IndexOf(gm.DText[0].DialogsText, dialog.text) > 1)
             {
                 said = dialog.text;
