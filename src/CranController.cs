@@ -92,9 +92,7 @@ public class CranController : MonoBehaviour
             case -1:
                 if (scrollPart.transform.localPosition.z >= maxScroll)
                 {
-                    // Returning here also skips the rope update below for this step while the
-                    // trolley sits at its limit.
-                    return;
+                    break;
                 }
                 // The trolley moves 5 units per second.
                 scrollPart.transform.Translate(-Vector3.right * Time.deltaTime * 5);
@@ -106,7 +104,7 @@ public class CranController : MonoBehaviour
             case 1:
                 if (scrollPart.transform.localPosition.z <= minScroll)
                 {
-                    return;
+                    break;
                 }
                 scrollPart.transform.Translate(Vector3.right * Time.deltaTime * 5);
                 if (!srcTrolly.isPlaying)
@@ -118,9 +116,9 @@ public class CranController : MonoBehaviour
 
         if (moveDown)
         {
-            // yAxis starts at 1 and changes by 0.01 per physics step. The rope's Y scale is its
-            // absolute value.
-            yAxis -= 0.01f;
+            // yAxis starts at 1 and changes by 0.01 per physics step; lowering stops at 0. The
+            // rope's Y scale is its absolute value.
+            yAxis = Mathf.Max(yAxis - 0.01f, 0);
 
             scaleZM = Mathf.Abs(0 - yAxis);
             

@@ -112,6 +112,9 @@ public class PlacingBricks : MonoBehaviour
                 if (hit.transform.gameObject.tag == "Rod")
                 {
                     gObj = placingbricks[brickcounter].transform.gameObject;
+                    // Stops a return still under way, so it neither fights the drag nor clears
+                    // gObj when it ends.
+                    gObj.transform.DOKill();
                     // A camera-facing plane through the object keeps its depth fixed while it is
                     // dragged.
                     objPlane = new Plane(Camera.main.transform.forward * -1, gObj.transform.position);

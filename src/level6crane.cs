@@ -128,8 +128,9 @@ public class level6crane : MonoBehaviour
                                  });
                             });
                             // Rotation and scale run alongside the move for the same 2 s, so the
-                            // piece ends with the slot's local position, rotation and scale. This
-                            // matches the slot only if pick shares parent's space.
+                            // piece ends with the slot's local position and scale. This matches the
+                            // slot only if pick shares parent's space. Update sets the piece's world
+                            // rotation every frame, and that is the rotation it keeps.
                             place[id - 1].transform.DOLocalRotate(pick[id - 1].transform.localEulerAngles, 2);
                             place[id - 1].transform.DOScale(pick[id - 1].transform.localScale, 2);
                         });

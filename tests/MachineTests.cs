@@ -201,7 +201,7 @@ public class MachineTests : World
     }
 
     [Fact]
-    public void TowerCraneStopsAtItsLimitsAndTheRopeAtTwoFifteen()
+    public void TowerCraneStopsAtItsLimitsAndTheRopeAtTwoFifteenAndZero()
     {
         CranController crane = Crane();
         CF2Input.SetAxis("ELR", 1);
@@ -214,6 +214,10 @@ public class MachineTests : World
         Assert.InRange(crane.rotatPart.localEulerAngles.y, 2, 2.4f);
         Near(1, crane.scrollPart.localPosition.z, 0.1f);
         Assert.InRange(crane.rope.transform.localScale.y, 2.14f, 2.15f);
+        crane.UpPointerUp();
+        crane.DownPointerDown();
+        Player.Run(5);
+        Assert.Equal(0, crane.rope.transform.localScale.y);
     }
 
     [Fact]

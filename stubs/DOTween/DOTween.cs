@@ -73,12 +73,15 @@ namespace DG.Tweening
             public override bool keepWaiting => running.Contains(tween);
         }
 
-        /// <summary>Updates the tweens that were running when the frame began.</summary>
+        /// <summary>Stops the target's tweens where they are, without calling their OnComplete.</summary>
+        internal static int Kill(UnityEngine.Object target) => running.RemoveAll(tween => tween.target == target);
+
+        /// <summary>Updates the tweens that were running when the frame began and are not killed since.</summary>
         internal static void UpdateAll(float deltaTime)
         {
             foreach (Tween tween in running.ToArray())
             {
-                if (!tween.Update(deltaTime))
+                if (running.Contains(tween) && !tween.Update(deltaTime))
                 {
                     running.Remove(tween);
                 }
@@ -165,6 +168,8 @@ namespace DG.Tweening
 
         public static Tween DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) =>
             Turn(target, duration, () => target.localEulerAngles, v => target.localEulerAngles = v, endValue);
+
+        public static int DOKill(this Component target) => Tween.Kill(target);
 
         public static Tween DOScale(this Transform target, Vector3 endValue, float duration) =>
             To(target, duration, () => target.localScale, v => target.localScale = v, endValue);
