@@ -17,7 +17,7 @@ namespace DG.Tweening
     /// <summary>
     /// Starts after its delay, takes its start value then, runs on scaled game time and sets the end value
     /// exactly at its end, then calls OnComplete once. Tweens update in the order they were made; one
-    /// whose target is destroyed stops.
+    /// whose target is destroyed, or that is killed, stops without OnComplete.
     /// </summary>
     public sealed class Tween
     {
@@ -33,6 +33,7 @@ namespace DG.Tweening
         TweenCallback onComplete;
         internal int loops = 1;
         internal bool paused;
+        bool killed;
 
         /// <summary>begin reads the start value and gives back what sets the value at a progress of 0..1.</summary>
         internal Tween(UnityEngine.Object target, float duration, Func<Action<float>> begin)
@@ -73,15 +74,20 @@ namespace DG.Tweening
             public override bool keepWaiting => running.Contains(tween);
         }
 
-        /// <summary>Stops the target's tweens where they are, without calling their OnComplete.</summary>
-        internal static int Kill(UnityEngine.Object target) => running.RemoveAll(tween => tween.target == target);
+        /// <summary>Stops the target's tweens where they are; they leave the list at their next update.</summary>
+        internal static int Kill(UnityEngine.Object target)
+        {
+            List<Tween> tweens = running.FindAll(tween => tween.target == target);
+            tweens.ForEach(tween => tween.killed = true);
+            return tweens.Count;
+        }
 
-        /// <summary>Updates the tweens that were running when the frame began and are not killed since.</summary>
+        /// <summary>Updates the tweens that were running when the frame began.</summary>
         internal static void UpdateAll(float deltaTime)
         {
             foreach (Tween tween in running.ToArray())
             {
-                if (running.Contains(tween) && !tween.Update(deltaTime))
+                if (!tween.Update(deltaTime))
                 {
                     running.Remove(tween);
                 }
@@ -91,7 +97,7 @@ namespace DG.Tweening
         /// <summary>False once the tween has ended.</summary>
         bool Update(float deltaTime)
         {
-            if (target == null) return false;
+            if (target == null || killed) return false;
             if (paused) return true;
             elapsed += deltaTime;
             if (elapsed < 0) return true;
