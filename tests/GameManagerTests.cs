@@ -1,4 +1,4 @@
-// Jobs 1 to 5: the ends of a level, pause, the menu buttons and the control toggles.
+// The ends of a level, pause, the menu buttons and the control toggles.
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;

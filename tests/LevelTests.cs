@@ -1,4 +1,4 @@
-// Jobs 6, 8, 9 and 19 to 21: loading, the train at the bridge, the scripted scenes, vehicles, missions
+// Loading, the train at the bridge, the scripted scenes, vehicles, missions
 // and the start of a level.
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs 7 and 10 to 18: the train's speed, bridge parts, cranes, rods, the roller, level 4's stops and
+// The train's speed, bridge parts, cranes, rods, the roller, level 4's stops and
 // the camera and vehicle switches.
 using System.Linq;
 using Battlehub.SplineEditor;
