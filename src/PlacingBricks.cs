@@ -37,7 +37,7 @@ public class PlacingBricks : MonoBehaviour
     bool activeTouch;
     GameObject gObj;
     Plane objPlane;
-    Vector3 mO;
+    Vector3 mouseOffset;
     /// <summary>
     /// Builds a ray from the near-clip point to the far-clip point under the pointer. It is used
     /// only to find which collider the touch began on.
@@ -53,8 +53,7 @@ public class PlacingBricks : MonoBehaviour
         Vector3 mousePosF = Camera.main.ScreenToWorldPoint(mousePosFar);
         Vector3 mousePosN = Camera.main.ScreenToWorldPoint(mousePosNear);
 
-        Ray mr = new Ray(mousePosN, mousePosF - mousePosN);
-        return mr;
+        return new Ray(mousePosN, mousePosF - mousePosN);
     }
     void Start()
     {
@@ -111,7 +110,7 @@ public class PlacingBricks : MonoBehaviour
                 // that was hit.
                 if (hit.transform.gameObject.tag == "Rod")
                 {
-                    gObj = placingbricks[brickcounter].transform.gameObject;
+                    gObj = placingbricks[brickcounter].gameObject;
                     // Stops a return still under way, so it neither fights the drag nor clears
                     // gObj when it ends.
                     gObj.transform.DOKill();
@@ -123,7 +122,7 @@ public class PlacingBricks : MonoBehaviour
                     objPlane.Raycast(mRay, out rayDistance);
                     // Offset between the object and the touch point, so the object keeps its grab
                     // point instead of jumping under the finger.
-                    mO = gObj.transform.position -
+                    mouseOffset = gObj.transform.position -
                         mRay.GetPoint(rayDistance);
                     Hand1.SetActive(false);
                 }
@@ -138,7 +137,7 @@ public class PlacingBricks : MonoBehaviour
             // Raycast returns false when the ray is parallel to the plane; the position is then
             // left unchanged.
             if (objPlane.Raycast(mRay, out rayDistance))
-                gObj.transform.position = mRay.GetPoint(rayDistance) + mO;
+                gObj.transform.position = mRay.GetPoint(rayDistance) + mouseOffset;
         }
         // A release is handled only when name is "Rod", so the field must be set to that for this
         // scene.
@@ -161,7 +160,6 @@ public class PlacingBricks : MonoBehaviour
                 gObj.transform.DOMove(placingPositions[brickcounter].position, 1).SetEase(Ease.Linear).OnComplete(() =>
                 {
 
-                    float waitTime1 = 0;
                     float waitTime = 0;
                     // Starts at 1 because index 0 is the rod just dropped. Delays grow by 0.1 s
                     // per item. For example, with 10 items the last starts at 0.8 s and settles at
@@ -171,11 +169,11 @@ public class PlacingBricks : MonoBehaviour
                         // Targets are placingPositions' local values applied under brick. They
                         // line up only if those positions are authored in brick's local frame.
                         placingbricks[i].transform.parent = null;
-                        placingbricks[i].transform.SetParent(brick.gameObject.transform);
-                        placingbricks[i].transform.DOLocalMove(placingPositions[i].transform.localPosition, 1).SetDelay(waitTime1 + waitTime);
-                        placingbricks[i].transform.DOLocalRotate(placingPositions[i].transform.localEulerAngles, 1).SetDelay(waitTime1 + waitTime);
-                        placingbricks[i].transform.DOScale(placingPositions[i].transform.localScale, 1).SetDelay(waitTime1 + waitTime);
-                        waitTime1 += 0.1f;
+                        placingbricks[i].transform.SetParent(brick.transform);
+                        placingbricks[i].transform.DOLocalMove(placingPositions[i].transform.localPosition, 1).SetDelay(waitTime);
+                        placingbricks[i].transform.DOLocalRotate(placingPositions[i].transform.localEulerAngles, 1).SetDelay(waitTime);
+                        placingbricks[i].transform.DOScale(placingPositions[i].transform.localScale, 1).SetDelay(waitTime);
+                        waitTime += 0.1f;
                     }
                     Invoke("lateshiftlevel3", 4);
                 });
