@@ -16,8 +16,8 @@ public class LoadingScene : MonoBehaviour
     float n;
     int value;
 
-    bool allow1 = false;
-    bool allow2 = false;
+    bool barFilled = false;
+    bool sceneLoaded = false;
 
     public GameObject train;
     public GameObject position1;
@@ -26,8 +26,8 @@ public class LoadingScene : MonoBehaviour
     public int id = 1;
     void Start()
     {
-        allow1 = false;
-        allow2 = false;
+        barFilled = false;
+        sceneLoaded = false;
 
         Time.timeScale = 1;
 
@@ -45,7 +45,7 @@ public class LoadingScene : MonoBehaviour
         });
 
         // The bar takes 9 s, one second longer than the train's 8 s move.
-        fill.DOFillAmount(1, 9).SetEase(Ease.Linear).OnComplete(() => allow1 = true);
+        fill.DOFillAmount(1, 9).SetEase(Ease.Linear).OnComplete(() => barFilled = true);
 
     }
 
@@ -53,10 +53,10 @@ public class LoadingScene : MonoBehaviour
     {
         // Fires once, only after both the 9 s bar and the load finish. The black screen shows at
         // once and the scene activates 0.2 s later.
-        if (allow1 && allow2)
+        if (barFilled && sceneLoaded)
         {
-            allow1 = false;
-            allow2 = false;
+            barFilled = false;
+            sceneLoaded = false;
             Invoke("activation", 0.2f);
             Invoke("onblackscreen", 0);
         }
@@ -77,7 +77,7 @@ public class LoadingScene : MonoBehaviour
         // re-polls through zero-length tweens.
         if (async.progress >= 0.9f)
         {
-            Image.DOFillAmount(1, 0).OnComplete(() => allow2 = true).WaitForCompletion();
+            Image.DOFillAmount(1, 0).OnComplete(() => sceneLoaded = true).WaitForCompletion();
         }
 
         else
