@@ -30,14 +30,14 @@ public class CranController : MonoBehaviour
     bool moveDown;
     bool moveUp;
     float yAxis = 1f;
-    static float scaleZM = 0;
+    static float ropeScale = 0;
 
 
     // Use this for initialization
     void Start()
     {
-        // scaleZM is static and survives scene loads, so it is reset here.
-        scaleZM = 0;
+        // ropeScale is static and survives scene loads, so it is reset here.
+        ropeScale = 0;
         gm = FindObjectOfType<GameManager>();
         srcRope = gameObject.AddComponent<AudioSource>();
         srcRope.clip = clipRope;
@@ -120,9 +120,9 @@ public class CranController : MonoBehaviour
             // rope's Y scale is its absolute value.
             yAxis = Mathf.Max(yAxis - 0.01f, 0);
 
-            scaleZM = Mathf.Abs(0 - yAxis);
+            ropeScale = Mathf.Abs(yAxis);
             
-            rope.transform.localScale = new Vector3(rope.transform.localScale.x, scaleZM, rope.transform.localScale.z);
+            rope.transform.localScale = new Vector3(rope.transform.localScale.x, ropeScale, rope.transform.localScale.z);
             if (!srcRope.isPlaying)
             {
                 srcRope.Play();
@@ -134,13 +134,13 @@ public class CranController : MonoBehaviour
             // Raising stops once the scale reaches 2.15, which is 115 steps up from 1.
             // Float steps of 0.01 leave the scale just under 2.15 after 115 steps, so the check
             // asks whether one more step stays within 2.15.
-            if (scaleZM + 0.01f <= 2.15f)
+            if (ropeScale + 0.01f <= 2.15f)
             {
                 yAxis += 0.01f;
 
-                scaleZM = Mathf.Abs(0 - yAxis);
+                ropeScale = Mathf.Abs(yAxis);
 
-                rope.transform.localScale = new Vector3(rope.transform.localScale.x, scaleZM, rope.transform.localScale.z);
+                rope.transform.localScale = new Vector3(rope.transform.localScale.x, ropeScale, rope.transform.localScale.z);
                 if (!srcRope.isPlaying)
                 {
                     srcRope.Play();
