@@ -154,8 +154,8 @@ public class BridgeAI : MonoBehaviour
         {
             Debug.Log("Drop");
 
-            Vector3 angles = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, transform.eulerAngles.z);
-            Vector3 pos = new Vector3(transform.position.x, transform.position.y, transform.position.z);
+            Vector3 angles = transform.eulerAngles;
+            Vector3 pos = transform.position;
             // Outside level 2, the target part moves onto this object's current pose over 2 s.
             // Level 2 instead moves its placing parts under VehiclesParts[9].
             if (Preferences.Instance.Level != 2)
@@ -238,9 +238,8 @@ public class BridgeAI : MonoBehaviour
         yield return new WaitForSeconds(time);
         for (int i = start; i < end; i++)
         {
-            Vector3 angles = new Vector3(picks[i].transform.eulerAngles.x, picks[i].transform.eulerAngles.y, picks[i].transform.eulerAngles.z);
-            Vector3 pos = new Vector3(picks[i].transform.position.x, picks[i].transform.position.y, picks[i].transform.position.z);
-            Vector3 scale = new Vector3(picks[i].transform.localScale.x, picks[i].transform.localScale.y, picks[i].transform.localScale.z);
+            Vector3 angles = picks[i].transform.eulerAngles;
+            Vector3 pos = picks[i].transform.position;
 
             placing[i].transform.DORotate(angles, 2, RotateMode.Fast);
             placing[i].transform.DOMove(pos, 2);
@@ -274,9 +273,9 @@ public class BridgeAI : MonoBehaviour
             placing[index].transform.SetParent(sv.VehiclesParts[3].transform);
         }
 
-        Vector3 angles = new Vector3(picks[index].transform.eulerAngles.x, picks[index].transform.eulerAngles.y, picks[index].transform.eulerAngles.z);
-        Vector3 pos = new Vector3(picks[index].transform.position.x, picks[index].transform.position.y, picks[index].transform.position.z);
-        Vector3 scale = new Vector3(picks[index].transform.localScale.x, picks[index].transform.localScale.y, picks[index].transform.localScale.z);
+        Vector3 angles = picks[index].transform.eulerAngles;
+        Vector3 pos = picks[index].transform.position;
+        Vector3 scale = picks[index].transform.localScale;
 
         placing[index].transform.DORotate(angles, 0.5f, RotateMode.Fast);
         placing[index].transform.DOMove(pos, 0.5f).OnComplete(() =>
@@ -320,9 +319,9 @@ public class BridgeAI : MonoBehaviour
         }
 
 
-        Vector3 angles = new Vector3(picks[index].transform.eulerAngles.x, picks[index].transform.eulerAngles.y, picks[index].transform.eulerAngles.z);
-        Vector3 pos = new Vector3(picks[index].transform.position.x, picks[index].transform.position.y, picks[index].transform.position.z);
-        Vector3 scale = new Vector3(picks[index].transform.localScale.x, picks[index].transform.localScale.y, picks[index].transform.localScale.z);
+        Vector3 angles = picks[index].transform.eulerAngles;
+        Vector3 pos = picks[index].transform.position;
+        Vector3 scale = picks[index].transform.localScale;
 
         placing[index].transform.DORotate(angles, speed, RotateMode.Fast);
         placing[index].transform.DOMove(pos, speed).OnComplete(() =>
@@ -385,9 +384,9 @@ public class BridgeAI : MonoBehaviour
             }
             // Local values of picks are applied as local values of placing. They only land on the
             // same spot when both share a parent frame.
-            Vector3 angles = new Vector3(picks[i].transform.localEulerAngles.x, picks[i].transform.localEulerAngles.y, picks[i].transform.localEulerAngles.z);
-            Vector3 pos = new Vector3(picks[i].transform.localPosition.x, picks[i].transform.localPosition.y, picks[i].transform.localPosition.z);
-            Vector3 scale = new Vector3(picks[i].transform.localScale.x, picks[i].transform.localScale.y, picks[i].transform.localScale.z);
+            Vector3 angles = picks[i].transform.localEulerAngles;
+            Vector3 pos = picks[i].transform.localPosition;
+            Vector3 scale = picks[i].transform.localScale;
 
             placing[i].transform.DOLocalRotate(angles, speed, RotateMode.Fast).SetDelay(delay);
             placing[i].transform.DOLocalMove(pos, speed).SetDelay(delay);
