@@ -109,7 +109,7 @@ public class BridgeAI : MonoBehaviour
                 go.transform.parent = null;
                 // The "Un" tag keeps the clone from matching the "PlacingBody" check in
                 // OnTriggerEnter.
-                go.gameObject.tag = "Un";
+                go.tag = "Un";
                 go.transform.parent = sv.VehiclesParts[0].transform;
                 go.transform.DOLocalMove(new Vector3(-1.059998f,-0.24f,-13.1f), 0, false);
             }
@@ -118,7 +118,7 @@ public class BridgeAI : MonoBehaviour
             {
                 go = Instantiate(Prefab, sv.VehiclesParts[2].transform);
                 go.transform.parent = null;
-                go.gameObject.tag = "Un";
+                go.tag = "Un";
                 go.transform.parent = sv.VehiclesParts[0].transform;
                 go.transform.DOLocalMove(new Vector3(-1.059998f, -0.24f, -13.1f), 0, false);
             }
@@ -140,7 +140,7 @@ public class BridgeAI : MonoBehaviour
         go.transform.DORotate(picks[index].transform.eulerAngles, speed, RotateMode.Fast);
         go.transform.DOMove(picks[index].transform.position, speed);
         go.transform.DOScale(picks[index].transform.localScale, speed);
-        go.gameObject.SetActive(true);
+        go.SetActive(true);
 
     }
 
@@ -211,9 +211,9 @@ public class BridgeAI : MonoBehaviour
             {
                 Destroy(gameObject.GetComponent<BoxCollider>());
             }
-            if (placingBody.gameObject.GetComponent<BoxCollider>() != null)
+            if (placingBody.GetComponent<BoxCollider>() != null)
             {
-                Destroy(placingBody.gameObject.GetComponent<BoxCollider>());
+                Destroy(placingBody.GetComponent<BoxCollider>());
             }
             dropping = false;
             FindObjectOfType<MissionAI>().missionDone();
@@ -228,9 +228,9 @@ public class BridgeAI : MonoBehaviour
 
     void late()
     {
-        if (placingBody.gameObject.GetComponent<BoxCollider>() == null)
+        if (placingBody.GetComponent<BoxCollider>() == null)
         {
-            Destroy(placingBody.gameObject.AddComponent<BoxCollider>());
+            Destroy(placingBody.AddComponent<BoxCollider>());
         }
     }
     IEnumerator level6animation(int start, int end, float time)
@@ -250,7 +250,7 @@ public class BridgeAI : MonoBehaviour
     IEnumerator lateBoxCollider(GameObject obj)
     {
         yield return new WaitForSeconds(2);
-        obj.gameObject.AddComponent<BoxCollider>();
+        obj.AddComponent<BoxCollider>();
     }
     static bool stop = false;
     public int limit;

@@ -80,17 +80,17 @@ public class sceneHandler : MonoBehaviour
         sv.VehiclesParts[4].SetActive(false);
         // Each child joint rotates only after its parent finishes. Six joints at 3 s each plus the
         // 3 s move of part 9 show part 20 about 21 s after the call.
-        sv.VehiclesParts[8].transform.GetChild(0).transform.DOLocalRotate(new Vector3(0, 0, 135), 3).SetEase(Ease.Linear).OnComplete(() =>
+        sv.VehiclesParts[8].transform.GetChild(0).DOLocalRotate(new Vector3(0, 0, 135), 3).SetEase(Ease.Linear).OnComplete(() =>
         {
-            sv.VehiclesParts[8].transform.GetChild(0).transform.GetChild(0).transform.DOLocalRotate(new Vector3(0, 0, 225), 3).SetEase(Ease.Linear).OnComplete(() =>
+            sv.VehiclesParts[8].transform.GetChild(0).GetChild(0).DOLocalRotate(new Vector3(0, 0, 225), 3).SetEase(Ease.Linear).OnComplete(() =>
             {
-                sv.VehiclesParts[8].transform.GetChild(0).transform.GetChild(0).transform.GetChild(0).transform.DOLocalRotate(new Vector3(0, 0, 135), 3).SetEase(Ease.Linear).OnComplete(() =>
+                sv.VehiclesParts[8].transform.GetChild(0).GetChild(0).GetChild(0).DOLocalRotate(new Vector3(0, 0, 135), 3).SetEase(Ease.Linear).OnComplete(() =>
                 {
-                    sv.VehiclesParts[8].transform.GetChild(0).transform.GetChild(0).transform.GetChild(0).transform.GetChild(0).transform.DOLocalRotate(new Vector3(0, 0, 240), 3).SetEase(Ease.Linear).OnComplete(() =>
+                    sv.VehiclesParts[8].transform.GetChild(0).GetChild(0).GetChild(0).GetChild(0).DOLocalRotate(new Vector3(0, 0, 240), 3).SetEase(Ease.Linear).OnComplete(() =>
                     {
-                        sv.VehiclesParts[8].transform.GetChild(0).transform.GetChild(0).transform.GetChild(0).transform.GetChild(0).transform.GetChild(0).transform.DOLocalRotate(new Vector3(0, 0, 225), 3).SetEase(Ease.Linear).OnComplete(() =>
+                        sv.VehiclesParts[8].transform.GetChild(0).GetChild(0).GetChild(0).GetChild(0).GetChild(0).DOLocalRotate(new Vector3(0, 0, 225), 3).SetEase(Ease.Linear).OnComplete(() =>
                         {
-                            sv.VehiclesParts[8].transform.GetChild(0).transform.GetChild(0).transform.GetChild(0).transform.GetChild(0).transform.GetChild(0).transform.GetChild(0).transform.DOLocalRotate(new Vector3(0, 0, 210), 3).SetEase(Ease.Linear).OnComplete(() =>
+                            sv.VehiclesParts[8].transform.GetChild(0).GetChild(0).GetChild(0).GetChild(0).GetChild(0).GetChild(0).DOLocalRotate(new Vector3(0, 0, 210), 3).SetEase(Ease.Linear).OnComplete(() =>
                             {
                                 sv.VehiclesParts[9].transform.DOLocalMove(new Vector3(229.8f, 207, -191.5f), 3).SetEase(Ease.Linear).OnComplete(() =>
                                 {

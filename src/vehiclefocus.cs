@@ -30,8 +30,8 @@ public class vehiclefocus : MonoBehaviour
         // disabled, and then managerevent fires.
         if (other.gameObject.tag == tag)
         {
-            CC2.gameObject.SetActive(true);
-            CC.gameObject.SetActive(false);
+            CC2.SetActive(true);
+            CC.SetActive(false);
             managerevent.Invoke();
         }
     }
