@@ -4,11 +4,11 @@ public class cameraswitch : MonoBehaviour
 {
 
     // Use this for initialization
-    static int i = 0;
+    static int current = 0;
     public GameObject[] cameras;
     void Start()
     {
-        i = 0;
+        current = 0;
     }
 
     // Update is called once per frame
@@ -22,21 +22,21 @@ public class cameraswitch : MonoBehaviour
     /// </summary>
     public void switchcamera()
     {
-        if (i < cameras.Length-1)
+        if (current < cameras.Length-1)
         {
-            i++;
+            current++;
         }
         else
         {
-            i = 0;
+            current = 0;
         }
         for (int idx = 0; idx < cameras.Length; idx++)
         {
             cameras[idx].SetActive(false);
 
         }
-        print("" + i);
-        cameras[i].SetActive(true);
+        print("" + current);
+        cameras[current].SetActive(true);
 
     }
 

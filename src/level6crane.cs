@@ -18,7 +18,7 @@ public class level6crane : MonoBehaviour
     public GameObject hook;
     public GameObject hookposition;
     GameManager gm;
-    bool allow;
+    bool started;
 
     public GameObject vehicle;
     public int id = 1; 
@@ -26,7 +26,7 @@ public class level6crane : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        allow = false;
+        started = false;
         gm = FindObjectOfType<GameManager>();
     }
 
@@ -45,10 +45,10 @@ public class level6crane : MonoBehaviour
 
     void OnTriggerEnter(Collider other)
     {
-        // allow and the disabled collider make the sequence start only once.
-        if (other.tag == Tag && !allow)
+        // started and the disabled collider make the sequence start only once.
+        if (other.tag == Tag && !started)
         {
-            allow = true;
+            started = true;
             GetComponent<BoxCollider>().enabled = false;
 
             Place();
