@@ -28,8 +28,8 @@ public class SwitchVehicle : MonoBehaviour
         yield return new WaitForSeconds(0.001f);
         // The array is sized before copying because setArrayVehicles fills only as many slots as
         // it already holds.
-        switchControlls.GetComponent<SwitchControl>().setArrayVehiclesSize(vehicles.Length);
-        switchControlls.GetComponent<SwitchControl>().setArrayVehicles(vehicles);
+        switchControlls.setArrayVehiclesSize(vehicles.Length);
+        switchControlls.setArrayVehicles(vehicles);
         Debug.Log("late switched");
     }
 
