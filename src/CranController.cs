@@ -117,10 +117,10 @@ public class CranController : MonoBehaviour
         if (moveDown)
         {
             // yAxis starts at 1 and changes by 0.01 per physics step; lowering stops at 0. The
-            // rope's Y scale is its absolute value.
+            // rope's Y scale follows it.
             yAxis = Mathf.Max(yAxis - 0.01f, 0);
 
-            ropeScale = Mathf.Abs(yAxis);
+            ropeScale = yAxis;
             
             rope.transform.localScale = new Vector3(rope.transform.localScale.x, ropeScale, rope.transform.localScale.z);
             if (!srcRope.isPlaying)
@@ -138,7 +138,7 @@ public class CranController : MonoBehaviour
             {
                 yAxis += 0.01f;
 
-                ropeScale = Mathf.Abs(yAxis);
+                ropeScale = yAxis;
 
                 rope.transform.localScale = new Vector3(rope.transform.localScale.x, ropeScale, rope.transform.localScale.z);
                 if (!srcRope.isPlaying)
